@@ -6,14 +6,14 @@ public class Done_DestroyByContact : MonoBehaviour
 	public GameObject playerExplosion;
 	public int scoreValue;
 	public GameObject killscoreText;
-	private Done_GameController gameController;
+	private GameController gameController;
 
     void Start ()
     {
         GameObject gameControllerObject = GameObject.FindGameObjectWithTag ("GameController");
 		if (gameControllerObject != null) 
         {
-			gameController = gameControllerObject.GetComponent <Done_GameController>();
+			gameController = gameControllerObject.GetComponent <GameController>();
 		}
 		if (gameController == null) 
         {

@@ -235,3 +235,19 @@ endTextureWidth, endTextureHeigh);
 }
 }
 }
+
+[System.Serializable]
+public class GuiFade
+{
+	public bool fadeIn, fadeOut, disableAtEnd, destroyAtEnd;
+	public float fadeDuration;
+}
+
+[System.Serializable]
+public class GuiAnimation
+{
+	public bool animateGui;
+	public Texture[] textures;
+	public int textureArrayEnd, lastTextureUsed;
+	public float timeLastTick, timeBeforeChange;
+}
