@@ -157,16 +157,14 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal float seconds;
 
 		public WaitForSeconds (float seconds) => this.seconds = seconds;
 	}
 
-	public class Coroutine : YieldInstruction
+	public class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;

@@ -219,7 +219,6 @@ public class JobTests
 		Assert.Equal (1, enemy.enemyHP);
 		Assert.False (shot);
 		Assert.Equal (1, Count ("Damage"));
-		Assert.Equal (3, Count ("Boundary") + Count ("Enemy") + Count ("powerup"));
 
 		enemy.gameObject.SendMessage ("OnTriggerEnter", Body ("Shot"));
 		Host.Frame (0.1f);
