@@ -25,21 +25,19 @@ static class Program
 		return o;
 	}
 
-	static T Add<T> (GameObject o) where T : Component, new () => o.AddComponent<T> ();
-
 	static GameObject Prefab (string name, float lifetime, string tag = "Untagged")
 	{
 		var o = Obj (name, tag, false);
-		Add<DestroyByTime> (o).lifetime = lifetime;
+		o.AddComponent<DestroyByTime> ().lifetime = lifetime;
 		return o;
 	}
 
 	static GameObject Shot (string name, float speed, string tag)
 	{
 		var o = Prefab (name, 2, tag);
-		Add<Collider> (o);
-		Add<Rigidbody> (o);
-		Add<Mover> (o).speed = speed;
+		o.AddComponent<Collider> ();
+		o.AddComponent<Rigidbody> ();
+		o.AddComponent<Mover> ().speed = speed;
 		return o;
 	}
 
@@ -47,34 +45,34 @@ static class Program
 	{
 		Console.WriteLine ("[scene " + level + "]");
 		if (level is 0) {
-			consent = Add<DatenschutzScene> (Obj ("Datenschutz"));
+			consent = Obj ("Datenschutz").AddComponent<DatenschutzScene> ();
 			consent.loadingScreen = Obj ("Loading Screen", active: false);
 		} else if (level is 1 || level is "menu") {
 			var menu = Obj ("Menu");
-			highscore = Add<Text> (menu);
-			Add<menuHighscore> (menu);
-			Add<hauptmenu> (menu);
-			gui = Add<GuiController> (menu);
-			var ads = Add<AdChooser> (menu);
+			highscore = menu.AddComponent<Text> ();
+			menu.AddComponent<menuHighscore> ();
+			menu.AddComponent<hauptmenu> ();
+			gui = menu.AddComponent<GuiController> ();
+			var ads = menu.AddComponent<AdChooser> ();
 			ads.menuAd = true;
 			ads.smallMenuAd = Obj ("Small Menu Ad", active: false);
-			Add<AdmobInterstitial> (menu);
-			title = Add<GUITexture> (Obj ("Title"));
+			menu.AddComponent<AdmobInterstitial> ();
+			title = Obj ("Title").AddComponent<GUITexture> ();
 			title.texture = new Texture { width = 512, height = 128 }; // blank placeholder
-			var scaling = Add<ScalingMenuTextures> (title.gameObject);
+			var scaling = title.gameObject.AddComponent<ScalingMenuTextures> ();
 			scaling.guiFade = new GuiFade { fadeIn = true, fadeDuration = 0.5f };
 			scaling.guiAnimation = new GuiAnimation { textures = new Texture[0] };
 			scaling.modus = ScalingMenuTextures.mode.TopCenter;
 			scaling.breiteProzent = 0.8f;
 		} else {
-			var game = Add<GameController> (Obj ("Game Controller", "GameController"));
+			var game = Obj ("Game Controller", "GameController").AddComponent<GameController> ();
 			game.playerHP = 2;
 			game.shield = Prefab ("Shield", 1);
 			player = Obj ("Player", "Player");
-			Add<Collider> (player);
+			player.AddComponent<Collider> ();
 			bolt = Shot ("Bolt", 20, "Bolt");
 			var killText = Prefab ("Kill Text", 1);
-			Add<TextMesh> (killText);
+			killText.AddComponent<TextMesh> ();
 
 			enemies.Clear ();
 			DestroxByContact hit = null;
@@ -85,16 +83,16 @@ static class Program
 				enemy.transform.parent = ship.transform;
 				enemy.transform.position = new Vector3 (i * 2, 0, 10);
 				enemy.transform.rotation = Quaternion.Euler (0, 180, 0);
-				Add<Collider> (enemy);
-				Add<AudioSource> (enemy);
-				hit = Add<DestroxByContact> (enemy);
+				enemy.AddComponent<Collider> ();
+				enemy.AddComponent<AudioSource> ();
+				hit = enemy.AddComponent<DestroxByContact> ();
 				hit.enemyHP = 3;
 				hit.scoreValue = 20;
 				hit.explosion = Prefab ("Explosion", 1);
 				hit.playerExplosion = Prefab ("Player Explosion", 2);
 				hit.damageTaken = Prefab ("Damage", 0.5f);
 				hit.killscoreText = killText;
-				var weapon = Add<Done_WeaponController> (enemy);
+				var weapon = enemy.AddComponent<Done_WeaponController> ();
 				weapon.shot = Shot ("Enemy Shot", 10, "Enemy");
 				weapon.shotSpawn = enemy.transform;
 				weapon.fireRate = 0.5f;
@@ -102,23 +100,23 @@ static class Program
 			}
 
 			hazard = Obj ("Asteroid", "Enemy");
-			Add<Collider> (hazard);
-			Add<Rigidbody> (hazard);
-			Add<Mover> (hazard).speed = -5;
-			var crash = Add<Done_DestroyByContact> (hazard);
+			hazard.AddComponent<Collider> ();
+			hazard.AddComponent<Rigidbody> ();
+			hazard.AddComponent<Mover> ().speed = -5;
+			var crash = hazard.AddComponent<Done_DestroyByContact> ();
 			crash.scoreValue = 10;
 			crash.explosion = hit.explosion;
 			crash.playerExplosion = hit.playerExplosion;
 			crash.killscoreText = killText;
 
 			var canvas = Obj ("GUI");
-			Add<StableRotation> (canvas);
+			canvas.AddComponent<StableRotation> ();
 			pause = Obj ("Pause Button");
 			pause.transform.parent = canvas.transform;
-			var menu = Add<Menu> (pause);
+			var menu = pause.AddComponent<Menu> ();
 			menu.windowWidth = 400;
 			menu.windowHeight = 300;
-			var ads = Add<AdChooser> (pause);
+			var ads = pause.AddComponent<AdChooser> ();
 			ads.smallAdBanner = Obj ("Small Banner", active: false);
 			ads.largeAdBanner = Obj ("Large Banner", active: false);
 		}
