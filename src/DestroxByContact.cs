@@ -65,7 +65,7 @@ public class DestroxByContact : MonoBehaviour {
 			
 		} else {
 			if(damageTaken != null){
-				Instantiate (damageTaken, transform.position, killscoreText.transform.rotation);
+				Instantiate (damageTaken, transform.position, (killscoreText != null ? killscoreText : damageTaken).transform.rotation);
 			}
 			if(other.tag != "Player"){
 				Destroy (other.gameObject);

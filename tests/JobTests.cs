@@ -236,11 +236,13 @@ public class JobTests
 		var game = Game (2);
 		var player = GameObject.FindWithTag ("Player");
 		var enemy = Enemy (5);
+		enemy.killscoreText = null;
 		game.AddScore (7);
 		Host.Frame (0.1f);
 		enemy.gameObject.SendMessage ("OnTriggerEnter", player.GetComponent<Collider> ());
 		Host.Frame (0.1f);
 		Assert.Equal (1, game.playerHP);
+		Assert.Equal (1, Count ("Damage"));
 		Assert.Equal (2, GameObject.scene.Single (o => o.activeSelf && o.name == "Shield").transform.position.z);
 		Assert.True (player);
 		enemy.gameObject.SendMessage ("OnTriggerEnter", player.GetComponent<Collider> ());

@@ -111,8 +111,11 @@ if (guiAnimation.animateGui == true && Time.time >= guiAnimation.timeLastTick + 
 guiAnimation.timeLastTick = Time.time;
 
 //Something goes wrong if there are no Textures in our array.
-if (!guiAnimation.textures[guiAnimation.lastTextureUsed]) {
+if (guiAnimation.textures.Length == 0 || !guiAnimation.textures[guiAnimation.lastTextureUsed]) {
 Debug.Log("There are no Textures in the Array.");
+if (guiAnimation.textures.Length == 0) {
+return;
+}
 }
 
 //change the texture/counter accordingly
