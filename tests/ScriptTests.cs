@@ -6,9 +6,9 @@ using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-public class JobTests
+public class ScriptTests
 {
-	public JobTests ()
+	public ScriptTests ()
 	{
 		Host.Launch ();
 		PlayerPrefs.DeleteAll ();
