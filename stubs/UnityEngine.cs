@@ -19,7 +19,7 @@ namespace UnityEngine
 
 		// A destroyed object equals null and tests false, as in Unity.
 		public static implicit operator bool (Object o) => !ReferenceEquals (o, null) && !o.destroyed;
-		public static bool operator == (Object a, Object b) => (bool)a || (bool)b ? ReferenceEquals (a, b) : true;
+		public static bool operator == (Object a, Object b) => a || b ? ReferenceEquals (a, b) : true;
 		public static bool operator != (Object a, Object b) => !(a == b);
 
 		internal virtual void Kill () => destroyed = true;
